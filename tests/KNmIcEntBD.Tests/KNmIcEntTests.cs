@@ -202,6 +202,9 @@ namespace KNmIcEntBD.Tests
 
 				COMException e = Assert.Throws<COMException>(() => malo.EjecutarSQL(new object[] { "SELECT 1" }, out datosOUT, out txtError));
 				Assert.Contains("Usuario vacío", e.Message);
+
+				host.Abort();
+				Assert.Equal(1, bueno.ProgramLogin(new object[] { "mlopez" }, out datosOUT, out txtError));
 			}
 			finally
 			{

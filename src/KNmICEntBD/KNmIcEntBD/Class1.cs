@@ -281,13 +281,13 @@ namespace KNmIcEntBD
 			{
 				p_data_out=0;
 				p_txtError = e.Message;
-				return 0;
+				return 1;
 			}
 			catch(TimeoutException ex)
 			{
 				p_data_out=0;
 				p_txtError = ex.Message;
-				return 0;
+				return 1;
 			}
 			catch (Exception e)
 			{
