@@ -18,8 +18,8 @@ namespace KNmIcEntBD
 		private string Message= "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 		private object g_data_in, g_data_out;
 		private string g_Txterror;
-		private string g_valueA;
-		private string g_valueB;
+		private string g_Servidor;
+		private string g_Puerto;
         public KNmIcEnt()
 		{
 			
@@ -27,7 +27,7 @@ namespace KNmIcEntBD
 
 		private void InicializaServer()
 		{
-			Set_Appserver(g_valueA, g_valueB);
+			Set_Appserver(g_Servidor, g_Puerto);
 			if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
 			    throw new System.Runtime.InteropServices.COMException(g_Txterror);
 		}
@@ -296,11 +296,11 @@ namespace KNmIcEntBD
 		
 		}
 
-		public void Set_Appserver(string valueA, string valueB)
+		public void Set_Appserver(string pStServidor, string pStPuerto)
 		{
-			g_valueA = valueA;
-			g_valueB = valueB;
-			ServiceWrapper<IKNmIcEntWCF> srv2 = new ServiceWrapper<IKNmIcEntWCF>(valueA, valueB);
+			g_Servidor = pStServidor;
+			g_Puerto = pStPuerto;
+			ServiceWrapper<IKNmIcEntWCF> srv2 = new ServiceWrapper<IKNmIcEntWCF>(pStServidor, pStPuerto);
 			com = srv2.Channel;
 		}
 

@@ -6,7 +6,7 @@ namespace KNmIcEntBD
     [Guid("9900B1FB-1C0D-441A-A15C-B2F8D1B07926"), ComVisible(true)]
     public interface IKNmIcEnt
 	{
-		void Set_Appserver(string valueA,string valueB);
+		void Set_Appserver(string pStServidor,string pStPuerto);
 		int ProgramLogin(object p_data_in, out object p_data_out ,out string p_txtError);
 
 		int Generic(object pDataIN, out object pDataOUT);

@@ -2,15 +2,15 @@ namespace KactusDiscovery
 {
 	using System.ServiceModel;
 
-	// Abre el canal del contrato T con el servidor de aplicaciones en valueA (host) y valueB (puerto).
+	// Abre el canal del contrato T con el servidor de aplicaciones en pStServidor y pStPuerto.
 	public class ServiceWrapper<T>
 	{
 		public T Channel { get; private set; }
 
-		public ServiceWrapper(string valueA, string valueB)
+		public ServiceWrapper(string pStServidor, string pStPuerto)
 		{
 			ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-				new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + typeof(T).Name));
+				new EndpointAddress("net.tcp://" + pStServidor + ":" + pStPuerto + "/" + typeof(T).Name));
 			Channel = factory.CreateChannel();
 		}
 	}
