@@ -300,8 +300,7 @@ namespace KNmIcEntBD
 		{
 			g_Servidor = pStServidor;
 			g_Puerto = pStPuerto;
-			ServiceWrapper<IKNmIcEntWCF> srv2 = new ServiceWrapper<IKNmIcEntWCF>(pStServidor, pStPuerto);
-			com = srv2.Channel;
+			com = new ServiceWrapper<IKNmIcEntWCF>(pStServidor, pStPuerto).Channel;
 		}
 
 		
