@@ -15,7 +15,7 @@ namespace KNmIcEntBD
     public class KNmIcEnt : IKNmIcEnt , Midas.IAppServer, IDisposable
 	{
 		private IKNmIcEntWCF com;
-		private string Message= "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+		private string MensajeInactividad= "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 		private object g_data_in, g_data_out;
 		private string g_Txterror;
 		private string g_Servidor;
@@ -143,7 +143,7 @@ namespace KNmIcEntBD
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch(Exception ex)
 			{
@@ -170,7 +170,7 @@ namespace KNmIcEntBD
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch(Exception ex)
 			{
@@ -197,7 +197,7 @@ namespace KNmIcEntBD
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch(Exception ex)
 			{
@@ -223,7 +223,7 @@ namespace KNmIcEntBD
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch(Exception ex)
 			{
@@ -247,7 +247,7 @@ namespace KNmIcEntBD
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch(Exception ex)
 			{
@@ -331,11 +331,11 @@ namespace KNmIcEntBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + Message);
+				throw new COMException(e.GetType().FullName + MensajeInactividad);
 			}
 			catch (TimeoutException ex)
 			{
-				throw new COMException(ex.GetType().FullName + Message);
+				throw new COMException(ex.GetType().FullName + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -354,11 +354,11 @@ namespace KNmIcEntBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(e.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -377,11 +377,11 @@ namespace KNmIcEntBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -404,11 +404,11 @@ namespace KNmIcEntBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -428,11 +428,11 @@ namespace KNmIcEntBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch (Exception ex)
 			{
@@ -453,11 +453,11 @@ namespace KNmIcEntBD
 			}
 			catch (CommunicationException e)
 			{
-				throw new COMException(e.GetType().FullName + "  " + Message);
+				throw new COMException(e.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch(TimeoutException ex)
 			{
-				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + Message);
+				throw new System.Runtime.InteropServices.COMException(ex.GetType().FullName + "  " + MensajeInactividad);
 			}
 			catch(Exception ex)
 			{
